@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using DG.Tweening;
 using Renlaro;
-using Renlaro.Data;
 using UM.Sharing;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -311,6 +310,7 @@ public class GameManager : MonoBehaviour
             
             ImageBestLevel.transform.SetAsLastSibling();
             PlayerPrefs.SetInt(BEST_LEVEL_BOX, (int)boxType);
+            LevelBestBoxType = (int)boxType;
             ImageBestLevel.GetComponent<Box>().CurrentType = boxType;
             ImageBestLevel.GetComponent<XTweenScale>().enabled = true;
             ImageBestLevel.GetComponent<XTweenRotation>().enabled = true;
@@ -479,9 +479,7 @@ public class GameManager : MonoBehaviour
     {
         Renlaro.AudioManager.instance.PlaySFX ("Sounds/button_SFX");
 	PlayerPrefs.SetInt ("GameSounds", PlayerPrefs.GetInt ("GameSounds", 1) == 1 ? 0 : 1);
-	// The sprite chosen here is the opposite of the one SetUI picks for the same setting. SetUI
-	// runs every frame while the game is playing, so its choice overrides this one.
-	ButtonSound.GetComponent<Image>().sprite = PlayerPrefs.GetInt("GameSounds", 1) == 1 ? Resources.Load<Sprite>("Images/SoundOffButton") : Resources.Load<Sprite>("Images/SoundOnButton");
+	ButtonSound.GetComponent<Image>().sprite = PlayerPrefs.GetInt("GameSounds", 1) == 1 ? Resources.Load<Sprite>("Images/SoundOnButton") : Resources.Load<Sprite>("Images/SoundOffButton");
     }
 
     public void InitUI()
