@@ -68,8 +68,7 @@ public class BoardTests : Round
     public void TheNextTileIsTwoOrFourWhenNoOtherTypeStands()
     {
         Begin();
-        Box.BoxTypes first = At(FirstCell()).CurrentType;
-        Drop(first, first == Status1 ? 0 : 15);
+        Drop(At(FirstCell()).CurrentType, 0);
         Assert.Contains(Next.CurrentType, new[] { Status1, Status2 });
     }
 

@@ -1,3 +1,4 @@
+using Renlaro;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -18,6 +19,9 @@ public class ButtonTests : Round
         Drop(Status21, 3);
         Assert.Contains("sound: Sounds/boxMoving2_SFX at 0.1", Printed());
         Assert.Equal("SoundOnButton", Game.ButtonSound.GetComponent<Image>().sprite.name);
+        Data.MuteAllSound = true;
+        Drop(Status22, 12);
+        Assert.DoesNotContain("sound:", Printed());
         Drop(FillAllBut15(), 15);
         Click("ButtonSound");
         Assert.Equal("SoundOffButton", Game.ButtonSound.GetComponent<Image>().sprite.name);
