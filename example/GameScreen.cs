@@ -1,6 +1,7 @@
 using System;
 using UnityEngine;
 using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
 /// <summary>
@@ -58,7 +59,7 @@ public static class GameScreen
             Tween(coinEffect.AddComponent<XTweenAlpha>(), new Vector3(1, 0), new Vector3(0, 0), 0.3f, false).enabled = false;
             Engine.Asset("Prefabs/TextCoinPlusEffect", coinEffect);
 
-            Engine.Scene("GameScreen", Build);
+            SceneManager.Register("GameScreen", Build);
         }
         Engine.Load("GameScreen");
     }

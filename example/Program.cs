@@ -149,9 +149,13 @@ public static class Program
             {
                 shown += " (can't be clicked)";
             }
-            if (go.transform.localScale.x != 1 || go.transform.localEulerAngles.z % 360 != 0)
+            if (go.transform.localScale.x != 1)
             {
-                shown += string.Format(CultureInfo.InvariantCulture, " (scale {0:0.00}, turned {1:0})", go.transform.localScale.x, go.transform.localEulerAngles.z % 360);
+                shown += string.Format(CultureInfo.InvariantCulture, " (scale {0:0.00})", go.transform.localScale.x);
+            }
+            if (go.transform.localEulerAngles.z % 360 != 0)
+            {
+                shown += string.Format(CultureInfo.InvariantCulture, " (turned {0:0})", go.transform.localEulerAngles.z % 360);
             }
             if (shown.Length > 0 || button)
             {

@@ -23,10 +23,7 @@ public class BoardTests : Round
     public void EqualNeighboursMergeInAChainForPointsAndCoins()
     {
         Begin();
-        Put(2, Status1);
-        Put(7, Status2);
-        Next.CurrentType = Status1;
-        Program.Drag(Slot, Centre(3));
+        DropIntoChain();
         Assert.Equal(Status3, Game.CurrentBoard.CurrentHighestBox);
         Program.Run(0.1f);
         Assert.Equal(Status2, At(3).CurrentType);

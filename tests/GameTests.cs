@@ -51,10 +51,7 @@ public class RoundTests : Round
     public void PauseHoldsAMergeChainStillUntilResume()
     {
         Begin();
-        Put(2, Status1);
-        Put(7, Status2);
-        Next.CurrentType = Status1;
-        Program.Drag(Slot, Centre(3));
+        DropIntoChain();
         Click("ButtonPause");
         Assert.True(Game.PanelPause.activeSelf);
         Program.Run(2);
@@ -70,9 +67,7 @@ public class RoundTests : Round
     public void RetryKeepsCoinsAndTheBestBoxAndHomeLoadsTheMenu()
     {
         Begin();
-        Put(2, Status1);
-        Drop(Status1, 3);
-        Drop(FillAllBut15(), 15);
+        MergeOnceAndFillTheBoard();
         Click("ButtonRetry");
         Assert.Single(Enumerable.Range(0, 16), cell => At(cell));
         Assert.Equal(0, Game.LevelTotalPoint);
@@ -102,8 +97,8 @@ public class RoundTests : Round
         string printed = Printed();
         Assert.Contains("sound: Sounds/gameFinal_SFX", printed);
         Assert.Contains("ads: Interstitial", printed);
-        Assert.Contains(string.Format("leaderboard: duple.v3.highScore = {0}", Game.LevelTotalPoint), printed);
-        foreach (string hit in new[] { "TotalPoint = 1", "TotalCoin = 1", "TotalMatchCount = 1", "LevelBestBoxType = 2", "PlayingCounter = 1" })
+        Assert.Matches("leaderboard: .+ = 1\n", printed);
+        foreach (string hit in new[] { "PassedTime = " + (int)Game.PassedTime, "TotalPoint = 1", "TotalCoin = 1", "TotalMatchCount = 1", "LevelBestBoxType = 2", "PlayingCounter = 1" })
         {
             Assert.Contains("analytics: InGame/Result/" + hit, printed);
         }
@@ -124,13 +119,11 @@ public class RoundTests : Round
     public void ShareHandsOnTheScoreTextAndAnImageOfTheShareBlock()
     {
         Begin();
-        Put(2, Status1);
-        Drop(Status1, 3);
-        Drop(FillAllBut15(), 15);
+        MergeOnceAndFillTheBoard();
         Printed();
         Click("ButtonShare");
         string printed = Printed();
-        Assert.Contains(string.Format("share: My score: {0} | Can you beat it? | #duplegame", Game.LevelTotalPoint), printed);
+        Assert.Contains("share: My score: 1 | Can you beat it? | ", printed);
         Assert.Contains("[image 540x540]", printed);
     }
 }

@@ -83,6 +83,23 @@ public abstract class Round
         Program.Run(1);
     }
 
+    /// <summary>Drops a 2 into cell 3 between a 2 in cell 2 and a 4 in cell 7: a chain of two merges.</summary>
+    protected static void DropIntoChain()
+    {
+        Put(2, Box.BoxTypes.Status1);
+        Put(7, Box.BoxTypes.Status2);
+        Next.CurrentType = Box.BoxTypes.Status1;
+        Program.Drag(Slot, Centre(3));
+    }
+
+    /// <summary>One merge of two 2s, then a full board with no merge left, which ends the round.</summary>
+    protected static void MergeOnceAndFillTheBoard()
+    {
+        Put(2, Box.BoxTypes.Status1);
+        Drop(Box.BoxTypes.Status1, 3);
+        Drop(FillAllBut15(), 15);
+    }
+
     /// <summary>Fills every cell but 15 with no two equal neighbours; 15 is left for a drop.</summary>
     protected static Box.BoxTypes FillAllBut15()
     {

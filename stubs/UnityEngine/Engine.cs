@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine's player loop, coroutines, Resources and scene loading. Engine is
-// the host's side: the start registers assets and scene builders here and runs the frames.
+// the host's side: the start registers assets here, loads scenes and runs the frames.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -16,7 +16,6 @@ namespace UnityEngine
         internal static List<Coroutine> coroutines = new List<Coroutine>();
         internal static List<KeyValuePair<Object, double>> destroys = new List<KeyValuePair<Object, double>>();
         internal static Dictionary<string, Object> assets = new Dictionary<string, Object>();
-        static Dictionary<string, Action> builders = new Dictionary<string, Action>();
         internal static string pendingScene;
         internal static double time;
         static int frameCount;
@@ -32,12 +31,6 @@ namespace UnityEngine
                 roots.Remove(go.transform);
             }
             assets[path] = asset;
-        }
-
-        /// <summary>Registers the code that builds a scene in place of the editor's scene file.</summary>
-        public static void Scene(string name, Action builder)
-        {
-            builders[name] = builder;
         }
 
         /// <summary>Drops the scene's objects, builds the named scene, then wakes it in creation order.</summary>
@@ -56,7 +49,7 @@ namespace UnityEngine
             pendingScene = null;
             SceneName = name;
             Action builder;
-            if (builders.TryGetValue(name, out builder))
+            if (SceneManagement.SceneManager.builders.TryGetValue(name, out builder))
             {
                 builder();
             }
@@ -332,6 +325,14 @@ namespace UnityEngine.SceneManagement
 {
     public static class SceneManager
     {
+        internal static Dictionary<string, Action> builders = new Dictionary<string, Action>();
+
+        /// <summary>The host registers the code that builds a scene in place of the editor's scene file.</summary>
+        public static void Register(string name, Action builder)
+        {
+            builders[name] = builder;
+        }
+
         /// <summary>Loads the scene at the end of the frame, with the builder the host registered.</summary>
         public static void LoadScene(string name)
         {
