@@ -121,6 +121,7 @@ public static class Program
         StringBuilder screen = new StringBuilder("scene " + Engine.SceneName + "\n");
         GameObject board = GameObject.Find("Board");
         GameObject creator = GameObject.Find("BoxCreator");
+        GameObject holder = GameObject.Find("NewBoxHolder");
         List<string> panels = new List<string>();
         for (int cell = 0; board && cell < 16; cell++)
         {
@@ -139,7 +140,7 @@ public static class Program
             {
                 panels.Add(go.name);
             }
-            if (Under(go, board) || Under(go, GameObject.Find("NewBoxHolder")))
+            if (Under(go, board) || Under(go, holder))
             {
                 continue;
             }
