@@ -187,8 +187,8 @@ namespace UnityEngine
         {
             if (obj is GameObject go)
             {
-                go.transform.Attach(null, -1);
-                roots.Remove(go.transform);
+                Transform parent = go.transform.parentTransform;
+                ((object)parent == null ? roots : parent.children).Remove(go.transform);
                 MarkDestroyed(go);
             }
             else if (obj is Component c)
