@@ -164,17 +164,22 @@ namespace DG.Tweening
     {
         public static Tweener DOMove(this Transform target, Vector3 endValue, float duration)
         {
-            return DOTween.Play(new Tweener(target, duration, () => target.position, v => target.position = v, (from, t) => from + (endValue - from) * t));
+            return DOTween.Play(new Tweener(target, duration, () => target.position, v => target.position = v, Towards(endValue)));
         }
 
         public static Tweener DOScale(this Transform target, Vector3 endValue, float duration)
         {
-            return DOTween.Play(new Tweener(target, duration, () => target.localScale, v => target.localScale = v, (from, t) => from + (endValue - from) * t));
+            return DOTween.Play(new Tweener(target, duration, () => target.localScale, v => target.localScale = v, Towards(endValue)));
         }
 
         public static Tweener DORotate(this Transform target, Vector3 endValue, float duration)
         {
-            return DOTween.Play(new Tweener(target, duration, () => target.localEulerAngles, v => target.localEulerAngles = v, (from, t) => from + (endValue - from) * t));
+            return DOTween.Play(new Tweener(target, duration, () => target.localEulerAngles, v => target.localEulerAngles = v, Towards(endValue)));
+        }
+
+        static Func<Vector3, float, Vector3> Towards(Vector3 endValue)
+        {
+            return (from, t) => from + (endValue - from) * t;
         }
 
         /// <summary>Out by the punch and back to where it began.</summary>

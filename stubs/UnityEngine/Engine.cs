@@ -40,7 +40,6 @@ namespace UnityEngine
             {
                 Remove(root.gameObject);
             }
-            roots.Clear();
             behaviours.Clear();
             coroutines.Clear();
             destroys.Clear();

@@ -171,7 +171,7 @@ namespace UnityEngine.EventSystems
         static void Hover()
         {
             List<GameObject> chain = new List<GameObject>();
-            for (GameObject go = TopAt(data.position); go; go = go.transform.parent ? go.transform.parent.gameObject : null)
+            for (GameObject go = TopAt(data.position); go; go = ParentOf(go))
             {
                 chain.Add(go);
             }
@@ -192,9 +192,14 @@ namespace UnityEngine.EventSystems
             hovered = chain;
         }
 
+        static GameObject ParentOf(GameObject go)
+        {
+            return go.transform.parent ? go.transform.parent.gameObject : null;
+        }
+
         static GameObject HandlerAbove<T>(GameObject go)
         {
-            for (; go; go = go.transform.parent ? go.transform.parent.gameObject : null)
+            for (; go; go = ParentOf(go))
             {
                 if (go.GetComponent<T>() != null)
                 {
