@@ -572,9 +572,11 @@ public class GameManager : MonoBehaviour
 
         var rawImage = BlockImageShare.GetComponent<RawImage>().texture;
         Texture2D screenShot = new Texture2D(rawImage.width, rawImage.height, TextureFormat.RGB24, false);
+        RenderTexture previousActive = RenderTexture.active;
         RenderTexture.active = SecondCamera.targetTexture;
 		screenShot.ReadPixels (new Rect (0, 0, rawImage.width, rawImage.height), 0, 0);
 		screenShot.Apply ();
+        RenderTexture.active = previousActive;
         yield return new WaitUntil(() => screenShot != null);
 
 
@@ -583,6 +585,8 @@ public class GameManager : MonoBehaviour
         string gameLink = "https://game.example/share";
 
         UM_ShareUtility.WhatsappShare(string.Format("{0}: {1}\n{2}\n#duplegame\n{3}", myScore, LevelTotalPoint, beatMyScore, gameLink), screenShot);
+        // The share takes the image at once; the texture is freed at the end of the frame.
+        Destroy(screenShot);
     }
     #endregion
 }

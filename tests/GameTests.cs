@@ -125,5 +125,6 @@ public class RoundTests : Round
         string printed = Printed();
         Assert.Contains("share: My score: 1 | Can you beat it? | ", printed);
         Assert.Contains("[image 540x540]", printed);
+        Assert.Null(RenderTexture.active);
     }
 }
