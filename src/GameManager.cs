@@ -91,7 +91,7 @@ public class GameManager : MonoBehaviour
     public GameObject PanelHighScoreList;
 
     private const float WaitTime = 0.5f;
-    float TempWaitTime = 0.5f;
+    float TempWaitTime = WaitTime;
     public float PassedTime = 0;
 
     List<int> LevelScores;
@@ -183,9 +183,8 @@ public class GameManager : MonoBehaviour
         {
             AdManager.instance.LoadAdNetworks();
         }
-        int tempPlayingCounter = PlayerPrefs.GetInt("PlayingCounter", 0);
         // Counts launches of this scene. The count is reported to analytics when the game ends.
-        PlayerPrefs.SetInt("PlayingCounter", tempPlayingCounter + 1);
+        PlayerPrefs.SetInt("PlayingCounter", PlayingCounter + 1);
 
         DG.Tweening.DOTween.Init().SetCapacity(200, 10);
 
@@ -219,7 +218,7 @@ public class GameManager : MonoBehaviour
 
         LevelScores = new List<int>();
         isAbsolutePlaying = true;
-        TempWaitTime = 0.5f;
+        TempWaitTime = WaitTime;
         if (CurrentBoard != null)
         {
             CurrentBoard.Init();
@@ -354,26 +353,20 @@ public class GameManager : MonoBehaviour
     public float CalculateCurrentScore()
     {
         int allValue = 0;
-        foreach (int tempBox in CurrentBoard.BoxValues)
+        foreach (int boxValue in CurrentBoard.BoxValues)
         {
-            allValue += tempBox;
+            allValue += boxValue;
         }
-        int totalcount = LevelTotalBoxCount;
-        float passedTime = PassedTime;
-        int maxCom = TotalMatchCount;
-        int bestbox = LevelBestBoxType;
-        int totalpoint = LevelTotalPoint;
         // An example: 10 points, with a board value total of 5 on a 4x4 board and 4 boxes placed,
         // gives ceil(10 * (17 - 5) / 4) = 30. If LevelTotalBoxCount is 0, the float division gives
         // infinity or NaN.
-        int score = Mathf.CeilToInt(((float)totalpoint * (RowCount * ColumnCoun + 1 - allValue) / (float)(totalcount)));
+        int score = Mathf.CeilToInt((float)LevelTotalPoint * (RowCount * ColumnCoun + 1 - allValue) / LevelTotalBoxCount);
         LevelScores.Add(score);
         return score;
     }
     public void GiveBonus()
     {
         Renlaro.AudioManager.instance.PlaySFX ("Sounds/Rising Combo Hit 08", 0.4f);
-		int tempFirstBoxType = -1;
 		Types.Clear ();
 
 		// The bonus prefers a type that GetTargetBox reports on the board and that differs from
@@ -570,11 +563,11 @@ public class GameManager : MonoBehaviour
 		// target texture, sized to the share image.
 		yield return new WaitForEndOfFrame ();
 
-        var rawImage = BlockImageShare.GetComponent<RawImage>().texture;
-        Texture2D screenShot = new Texture2D(rawImage.width, rawImage.height, TextureFormat.RGB24, false);
+        var shareTexture = BlockImageShare.GetComponent<RawImage>().texture;
+        Texture2D screenShot = new Texture2D(shareTexture.width, shareTexture.height, TextureFormat.RGB24, false);
         RenderTexture previousActive = RenderTexture.active;
         RenderTexture.active = SecondCamera.targetTexture;
-		screenShot.ReadPixels (new Rect (0, 0, rawImage.width, rawImage.height), 0, 0);
+		screenShot.ReadPixels (new Rect (0, 0, shareTexture.width, shareTexture.height), 0, 0);
 		screenShot.Apply ();
         RenderTexture.active = previousActive;
         yield return new WaitUntil(() => screenShot != null);
