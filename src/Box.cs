@@ -466,13 +466,13 @@ public class Box : MonoBehaviour
         // The real neighbour is removed right away, before the tween ends; only its copy is still
         // visible.
         Destroy(otherBox.gameObject);
-        StartCoroutine(CheckAround(0.2f));
+        StartCoroutine(CheckAround(duration));
     }
 
     void FinishEffects(GameObject tempOtherBox, GameObject tempThisBox)
     {
-        Destroy(tempOtherBox.gameObject);
-        Destroy(tempThisBox.gameObject);
+        Destroy(tempOtherBox);
+        Destroy(tempThisBox);
     }
 
     /// <summary>
@@ -488,9 +488,9 @@ public class Box : MonoBehaviour
     /// </summary>
     public void PlaySound(string boxType)
     {
-        if (!PlayedSounds.Contains(boxType.ToString()))
+        if (!PlayedSounds.Contains(boxType))
         {
-            PlayedSounds.Add(boxType.ToString());
+            PlayedSounds.Add(boxType);
             switch (SoundSelectNumber)
             {
                 case 1:

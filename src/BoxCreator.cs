@@ -53,7 +53,7 @@ public class BoxCreator : MonoBehaviour
                 tempItem.GetComponent<RectTransform>().localScale = new Vector3(1, 1, 1);
                 tempItem.GetComponent<RectTransform>().sizeDelta = new Vector2(GameManager.instance.GetBoxSizeX(), GameManager.instance.GetBoxSizeY());
 
-                tempItem.transform.position = childT.transform.position;
+                tempItem.transform.position = childT.position;
 
                 Sequence mySequence = DOTween.Sequence();
                 mySequence.Append(tempItem.transform.DOMove(GameManager.instance.ButtonBonus.transform.position, 0.25f));
@@ -61,7 +61,7 @@ public class BoxCreator : MonoBehaviour
                 mySequence.Join(tempItem.transform.DORotate(new Vector3(0, 0, 180), 0.25f));
                 mySequence.OnComplete(() =>
                 {
-                    Destroy(tempItem.gameObject);
+                    Destroy(tempItem);
                 });
             }
         }

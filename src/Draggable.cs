@@ -180,7 +180,7 @@ public class Draggable : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDra
 
         if (GameManager.instance != null)
         {
-            GameManager.instance.CurrentBoard.GetComponent<Board>().SetAllBox();
+            GameManager.instance.CurrentBoard.SetAllBox();
         }
         // The board's box state is refreshed before the match checks run, so the checks see the
         // new position.

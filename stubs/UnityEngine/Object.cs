@@ -120,7 +120,6 @@ namespace UnityEngine
 
         public bool activeSelf { get; internal set; } = true;
         public Transform transform { get; }
-        public GameObject gameObject { get { return this; } }
         internal RectTransform rectTransform { get { return (RectTransform)transform; } }
 
         public bool activeInHierarchy
