@@ -203,26 +203,10 @@ namespace Renlaro
         }
 
         /// <summary>
-        /// Builds a log line tagged with className. colorLog is chosen by className, but the
-        /// returned string does not use it.
+        /// Builds a log line tagged with className.
         /// </summary>
         public static string GetLogString(string className, string logDetail)
         {
-            string colorLog = "white";
-            switch (className)
-            {
-                case "PlayerSettings":
-                    colorLog = "yellow";
-                    break;
-
-                case "Scripts":
-                    colorLog = "green";
-                    break;
-
-                default:
-                    colorLog = "white";
-                    break;
-            }
             return string.Format("[ RenlaroSDK ][ {0} ] {1}", className, logDetail);
         }
     }
